@@ -64,9 +64,11 @@ public static class Scenes
         background.AddComponent<SpriteRenderer>();
         background.AddComponent<Background>();
 
-        var ground = Make("Ground", null, 0, -44);
+        // A deep slab with its top at -42: a standing civilian already touches it, so one carried
+        // off below its enemy starts no new contact, and one flown down by the player does.
+        var ground = Make("Ground", null, 0, -51);
         Sprite(ground, new Color(0.3f, 0.6f, 0.2f));
-        ground.AddComponent<BoxCollider2D>().size = new Vector2(2000, 4);
+        ground.AddComponent<BoxCollider2D>().size = new Vector2(2000, 18);
         Make("PlayerSpawnPoint", null, 0, 0);
 
         var player = Player(projectile);
@@ -76,7 +78,7 @@ public static class Scenes
         var civilians = Make("Civilians", null, 0, 0);
         for (int i = 0; i < 10; i++)
         {
-            var civilian = Make("Civilian", civilians.transform, -72 + 16 * i, -39, "Humanoid");
+            var civilian = Make("Civilian", civilians.transform, -72 + 16 * i, -41, "Humanoid");
             Sprite(civilian, new Color(0.5f, 0.8f, 1f));
             Box(civilian, 2, 3, true);
             Engine.SetField(civilian.AddComponent<CiviDataModel>(), "maxDeathHeight", -20f);

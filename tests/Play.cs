@@ -10,9 +10,9 @@ using Xunit;
 /// <summary>Starts the game as the example does, and reads what the screen shows.</summary>
 static class Play
 {
-    public static Host Game()
+    public static Host Game(TextWriter output = null)
     {
-        var host = new Host(TextWriter.Null);
+        var host = new Host(output ?? TextWriter.Null);
         host.Click("StartButton");
         return host;
     }
@@ -51,6 +51,9 @@ static class Play
         Assert.Equal(count, killed.Count);
         host.Frames(2);
     }
+
+    /// <summary>Fills the resource bar, as kills and saves would.</summary>
+    public static void FillResource() { GameManager.instance.IncreaseProgressBar(100, 1); }
 
     /// <summary>Counts humans saved with the debug key, one press at a time.</summary>
     public static void CountSaved(Host host, int presses)
