@@ -18,7 +18,7 @@ public class HealthBarManager : MonoBehaviour
 
     }
 
-    void LateUpdated()
+    void LateUpdate()
     {
         transform.rotation = rotation;
     }

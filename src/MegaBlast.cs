@@ -137,9 +137,9 @@ public class MegaBlast : MonoBehaviour {
 		Color newColor = m_colors [color_counter];
 		if (m_colors != null && colorTransition_counter >= m_colorTransition) {
 			color_counter++;
-			// The index wraps at Length - 1, so the last colour is never picked after a step; with
-			// 4 colours the cycle is 0, 1, 2, 0.
-			if (color_counter >= m_colors.Length - 1) {
+			// The index wraps at Length, so every colour is picked in turn; with 4 colours the
+			// cycle is 0, 1, 2, 3, 0.
+			if (color_counter >= m_colors.Length) {
 				color_counter = 0;
 			}
 			newColor = m_colors [color_counter];

@@ -427,10 +427,10 @@ public class SkillController : MonoBehaviour
 
     public void OnButton4Select()
     {
-        // The meteors start from this controller's own position.
-        float xPos = transform.position.x; //Intiate the Meteor Shower from player's position
-        float yPos = transform.position.y;
-        float zPos = transform.position.z;
+        // The meteors start from the player's position.
+        float xPos = PlayerDM.transform.position.x; //Intiate the Meteor Shower from player's position
+        float yPos = PlayerDM.transform.position.y;
+        float zPos = PlayerDM.transform.position.z;
 
         // Starting i at -1 spawns CurrentRank + 1 meteors, each placed 5 units above the last:
         // rank 0 gives one at y + 5, rank 2 gives three at y + 5, y + 10 and y + 15.
