@@ -59,7 +59,7 @@ public class EnemyTests
     {
         var host = Play.Game();
         host.Frames(120);
-        GameObject shot = EnemyShot(host);
+        GameObject shot = Play.EnemyShot(host, Play.Enemies()[0]);
         Vector2 velocity = shot.GetComponent<Rigidbody2D>().velocity;
         Assert.True(velocity.y < -45 && Mathf.Abs(velocity.x) < 10);
         Play.Player.transform.position = new Vector3(40, 0, 0);
@@ -76,24 +76,9 @@ public class EnemyTests
         Play.CountSaved(host, 7);
         Play.FillResource();
         host.Frames(1, KeyCode.Alpha3);
-        GameObject shot = EnemyShot(host);
+        GameObject shot = Play.EnemyShot(host, Play.Enemies()[0]);
         host.Frames(10);
         Assert.True(shot == null);
         Assert.True(Play.Player.GetComponent<SpriteRenderer>().enabled);
-    }
-
-    // Holds an enemy above the player, within its range, until it fires.
-    static GameObject EnemyShot(Host host)
-    {
-        GameObject enemy = Play.Enemies()[0];
-        GameObject shot = null;
-        while (shot == null)
-        {
-            enemy.transform.position = Play.Player.transform.position + new Vector3(0, 12, 0);
-            host.Frames(1);
-            shot = GameObject.Find("EnemyProjectile(Clone)");
-        }
-        host.Frames(1);
-        return shot;
     }
 }

@@ -19,16 +19,17 @@ public class MegaBlastTests
         return System.Array.FindIndex(Defaults, c => Mathf.Abs(c.r - target.r) + Mathf.Abs(c.g - target.g) + Mathf.Abs(c.b - target.b) < 0.01f);
     }
 
+    static GameObject FirstPickup(Host host)
+    {
+        while (GameObject.Find("Pickup(Clone)") == null) host.Frames(1);
+        return GameObject.Find("Pickup(Clone)");
+    }
+
     [Fact]
     public void APickupInTheMinimapViewAfterThirtySecondsStartsAFiveSecondBlastThatCyclesItsColoursAndKills()
     {
         var host = Play.Game();
-        GameObject pickup = null;
-        while (pickup == null)
-        {
-            host.Frames(1);
-            pickup = GameObject.Find("Pickup(Clone)");
-        }
+        GameObject pickup = FirstPickup(host);
         Assert.InRange(Time.time, 30f, 30.05f);
         Camera minimap = GameObject.Find("Minimap Camera").GetComponent<Camera>();
         Vector3 min = minimap.ViewportToWorldPoint(new Vector3(0, 0, 0)), max = minimap.ViewportToWorldPoint(new Vector3(1, 1, 0));
@@ -59,5 +60,18 @@ public class MegaBlastTests
         host.Frames(60);
         Assert.False(blast.enabled);
         Assert.False(player.GetComponent<PlayerDataModel>().IsImmortal);
+    }
+
+    [Fact]
+    public void AnUntouchedPickupExpiresAfterTenSecondsAndTheNextComesThreeToFiveMinutesLater()
+    {
+        var host = Play.Game();
+        GameObject pickup = FirstPickup(host);
+        float first = Time.time;
+        Play.Player.transform.position = new Vector3(-80, 30, 0);
+        while (pickup != null) host.Frames(1);
+        Assert.InRange(Time.time - first, 9.9f, 10.1f);
+        while (GameObject.Find("Pickup(Clone)") == null) host.Frames(1);
+        Assert.InRange(Time.time - first, 180f, 300f);
     }
 }

@@ -52,6 +52,20 @@ static class Play
         host.Frames(2);
     }
 
+    /// <summary>Holds the enemy 12 above the player, within its range, until it fires; returns the flying shot.</summary>
+    public static GameObject EnemyShot(Host host, GameObject enemy)
+    {
+        GameObject shot = null;
+        while (shot == null)
+        {
+            enemy.transform.position = Player.transform.position + new Vector3(0, 12, 0);
+            host.Frames(1);
+            shot = GameObject.Find("EnemyProjectile(Clone)");
+        }
+        host.Frames(1);
+        return shot;
+    }
+
     /// <summary>Fills the resource bar, as kills and saves would.</summary>
     public static void FillResource() { GameManager.instance.IncreaseProgressBar(100, 1); }
 

@@ -60,11 +60,7 @@ public class PlayerTests
         GameObject player = Play.Player;
         player.transform.position = new Vector3(30, 0, 0);
         GameObject enemy = Play.Enemies()[0];
-        while (GameObject.Find("EnemyProjectile(Clone)") == null)
-        {
-            enemy.transform.position = new Vector3(30, 12, 0);
-            host.Frames(1);
-        }
+        Play.EnemyShot(host, enemy);
         while (player.GetComponent<SpriteRenderer>().enabled) host.Frames(1);
         enemy.transform.position = new Vector3(-60, 40, 0);
         Assert.Equal(0f, Time.timeScale);
@@ -79,5 +75,36 @@ public class PlayerTests
         host.Frames(20);
         Assert.False(player.GetComponent<PlayerDataModel>().IsImmortal);
         Assert.Equal(1f, player.GetComponent<SpriteRenderer>().color.a);
+    }
+
+    [Fact]
+    public void AnEnemyKillsThePlayerOnContactUnlessItIsImmortalAndARamBrushesOffEnemyShots()
+    {
+        var host = Play.Game();
+        host.Frames(1);
+        GameObject player = Play.Player;
+        var sprite = player.GetComponent<SpriteRenderer>();
+        GameObject[] enemies = Play.Enemies();
+        enemies[0].transform.position = player.transform.position;
+        host.Frames(1);
+        Assert.False(Play.Alive(enemies[0]));
+        Assert.False(sprite.enabled);
+        host.Frames(121);
+        Assert.True(sprite.enabled && player.GetComponent<PlayerDataModel>().IsImmortal);
+        enemies[1].transform.position = player.transform.position;
+        host.Frames(1);
+        Assert.False(Play.Alive(enemies[1]));
+        Assert.True(sprite.enabled);
+
+        host.Frames(200);
+        Play.CountSaved(host, 3);
+        Play.FillResource();
+        GameObject shot = Play.EnemyShot(host, enemies[2]);
+        enemies[2].transform.position = new Vector3(-80, 40, 0);
+        host.Frames(1, KeyCode.Alpha2);
+        shot.transform.position = player.transform.position;
+        host.Frames(1);
+        Assert.True(shot == null);
+        Assert.True(sprite.enabled);
     }
 }

@@ -34,4 +34,17 @@ public class StartTests
         Assert.True(Play.Fill("ResourceBar") > start);
         Assert.Equal(Color.black, GameObject.Find("Background").GetComponent<Renderer>().material.color);
     }
+
+    [Fact]
+    public void TheResourceBarStopsAtFullWhateverFillsIt()
+    {
+        var host = Play.Game();
+        host.Frames(1);
+        Play.FillResource();
+        host.Frames(1);
+        Assert.Equal(1f, Play.Fill("ResourceBar"));
+        Play.ShootDown(host, 1);
+        host.Frames(60);
+        Assert.Equal(1f, Play.Fill("ResourceBar"));
+    }
 }
