@@ -47,18 +47,9 @@ public static class Scenes
 
         new GameObject("Loader").AddComponent<Loader>().gameManager = manager;
 
-        var mainCamera = Make("Main Camera", null, 0, 0, "MainCamera");
-        mainCamera.transform.position = new Vector3(0, 0, -10);
-        var view = mainCamera.AddComponent<Camera>();
-        view.orthographicSize = 45;
-        view.aspect = 16f / 9f;
-        var follow = mainCamera.AddComponent<MainCamera>();
-        var minimap = Make("Minimap Camera", null, 0, 0);
-        minimap.transform.position = new Vector3(0, 0, -10);
-        var minimapView = minimap.AddComponent<Camera>();
-        minimapView.orthographicSize = 42;
-        minimapView.aspect = 85f / 42f;
-        var minimapFollow = minimap.AddComponent<MinimapCamera>();
+        var follow = View("Main Camera", 45, 16f / 9f, "MainCamera").gameObject.AddComponent<MainCamera>();
+        Camera minimapView = View("Minimap Camera", 42, 85f / 42f);
+        var minimapFollow = minimapView.gameObject.AddComponent<MinimapCamera>();
         var background = Make("Background", null, 0, 0);
         background.transform.position = new Vector3(0, 0, 10);
         background.AddComponent<SpriteRenderer>();
@@ -301,6 +292,16 @@ public static class Scenes
         go.transform.parent = parent;
         go.transform.localPosition = new Vector3(x, y, 0);
         return go;
+    }
+
+    static Camera View(string name, float halfHeight, float aspect, string tag = null)
+    {
+        var camera = Make(name, null, 0, 0, tag);
+        camera.transform.position = new Vector3(0, 0, -10);
+        var view = camera.AddComponent<Camera>();
+        view.orthographicSize = halfHeight;
+        view.aspect = aspect;
+        return view;
     }
 
     static Text Label(GameObject canvas, string name, string text)

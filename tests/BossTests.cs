@@ -10,7 +10,7 @@ public class BossTests
     {
         while (true)
         {
-            GameObject shot = Engine.SceneObjects().FirstOrDefault(o => o.name == "Projectile(Clone)" && seen.Add(o));
+            GameObject shot = Play.Shots().FirstOrDefault(seen.Add);
             if (shot != null) return shot;
             host.Frames(1, KeyCode.Space);
         }

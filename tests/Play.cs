@@ -25,6 +25,9 @@ static class Play
 
     public static int Number(string name) => int.Parse(Text(name).Split(' ').Last());
 
+    /// <summary>The player's shots in flight, oldest first.</summary>
+    public static GameObject[] Shots() => Engine.SceneObjects().Where(o => o.name == "Projectile(Clone)").ToArray();
+
     public static GameObject[] Enemies() => GameObject.FindGameObjectsWithTag("Enemy");
 
     public static bool Alive(GameObject enemy) => enemy != null && enemy.GetComponent<Collider2D>().enabled;
@@ -36,7 +39,7 @@ static class Play
         var placed = new List<GameObject>();
         for (int frame = 0; killed.Count < count && frame < 2000; frame++)
         {
-            GameObject shot = Engine.SceneObjects().LastOrDefault(o => o.name == "Projectile(Clone)");
+            GameObject shot = Shots().LastOrDefault();
             if (shot != null)
             {
                 foreach (GameObject enemy in Enemies().Where(e => Alive(e) && e.GetComponent<EnemyControl>() != null).Take(count - killed.Count))

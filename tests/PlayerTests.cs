@@ -33,7 +33,7 @@ public class PlayerTests
         for (int i = 0; i < 60; i++)
         {
             host.Frames(1, KeyCode.Space);
-            shots.AddRange(Engine.SceneObjects().Where(o => o.name == "Projectile(Clone)" && !shots.Contains(o)));
+            shots.AddRange(Play.Shots().Where(o => !shots.Contains(o)));
         }
         Assert.Equal(2, shots.Count);
         Assert.Equal(new Vector2(700, 0), shots[0].GetComponent<Rigidbody2D>().velocity);

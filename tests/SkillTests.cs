@@ -7,14 +7,12 @@ public class SkillTests
     static PlayerDataModel Player => Play.Player.GetComponent<PlayerDataModel>();
     static SkillController Skills => GameObject.Find("Canvas").GetComponent<SkillController>();
 
-    static GameObject[] Shots() => Engine.SceneObjects().Where(o => o.name == "Projectile(Clone)").ToArray();
-
     // Holds Space until the next volley leaves.
     static int Volley(Host host)
     {
-        while (Shots().Length > 0) host.Frames(1);
-        while (Shots().Length == 0) host.Frames(1, KeyCode.Space);
-        return Shots().Length;
+        while (Play.Shots().Length > 0) host.Frames(1);
+        while (Play.Shots().Length == 0) host.Frames(1, KeyCode.Space);
+        return Play.Shots().Length;
     }
 
     [Fact]

@@ -339,7 +339,5 @@ namespace UnityEngine
         }
 
         static float Divide(float a, float b) => b == 0f ? 0f : a / b;
-
-        internal override Component CloneState() => throw new InvalidOperationException("Transforms are cloned with their GameObject.");
     }
 }
