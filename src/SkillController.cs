@@ -104,7 +104,7 @@ public class SkillController : MonoBehaviour
         if (humansRemaining <= 0)
         {
             Debug.Log("Game Over!");
-            GameObject.Find("Player").SetActive(false);
+            PlayerDM.gameObject.SetActive(false);
             Time.timeScale = 0;
         }
 

@@ -99,6 +99,8 @@ public class CivilianTests
         Assert.Contains("Game Over!", output.ToString());
         Assert.False(player.activeInHierarchy);
         Assert.Equal(0f, Time.timeScale);
+        host.Frames(5);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]
