@@ -201,7 +201,7 @@ public class SkillController : MonoBehaviour
         }
         else
         {
-            Skill1Button.interactable = true;
+            Skill1Button.interactable = !skill1Used && !Input.GetKey(KeyCode.LeftShift);
         }
 
         if (theGameManager.m_currentResource < (skill2ResourceCost / 100))
@@ -210,7 +210,7 @@ public class SkillController : MonoBehaviour
         }
         else
         {
-            Skill2Button.interactable = true;
+            Skill2Button.interactable = !skill2Used && !Input.GetKey(KeyCode.LeftShift);
         }
 
         if (theGameManager.m_currentResource < (skill3ResourceCost / 100))
@@ -219,7 +219,7 @@ public class SkillController : MonoBehaviour
         }
         else
         {
-            Skill3Button.interactable = true;
+            Skill3Button.interactable = !skill3Used && !Input.GetKey(KeyCode.LeftShift);
         }
 
         if (theGameManager.m_currentResource < (skill4ResourceCost / 100))
@@ -228,7 +228,7 @@ public class SkillController : MonoBehaviour
         }
         else
         {
-            Skill4Button.interactable = true;
+            Skill4Button.interactable = !skill4Used && !Input.GetKey(KeyCode.LeftShift);
         }
 
         if (theGameManager.m_currentResource < (skill5ResourceCost / 100))
@@ -237,7 +237,7 @@ public class SkillController : MonoBehaviour
         }
         else
         {
-            Skill5Button.interactable = true;
+            Skill5Button.interactable = !skill5Used && !Input.GetKey(KeyCode.LeftShift);
         }
     }//<--------
 
@@ -245,7 +245,7 @@ public class SkillController : MonoBehaviour
     //Star Pyramid KeyBinding
     private void Skill1KeyboardInput() 
     {
-        if(!PlayerDM.GetPlayerDead() && Input.GetKeyDown(KeyCode.Alpha1) && theGameManager.m_currentResource >= 0.2f && skill1Used == false) //If: 1 key is pressed, and Starpyramidskill is off CoolDown
+        if(!PlayerDM.GetPlayerDead() && Input.GetKeyDown(KeyCode.Alpha1) && theGameManager.m_currentResource >= skill1ResourceCost / 100 && skill1Used == false) //If: 1 key is pressed, and Starpyramidskill is off CoolDown
         {
             // Invoking onClick runs the same handler as a mouse click, and the cost is then
             // deducted here.
@@ -257,7 +257,7 @@ public class SkillController : MonoBehaviour
     //Cosmic Rings KeyBinding
     private void Skill2KeyboardInput()
     {
-        if (!PlayerDM.GetPlayerDead() && skill2Unlocked && Input.GetKeyDown(KeyCode.Alpha2) && theGameManager.m_currentResource >= 0.3f && skill2Used == false)
+        if (!PlayerDM.GetPlayerDead() && skill2Unlocked && Input.GetKeyDown(KeyCode.Alpha2) && theGameManager.m_currentResource >= skill2ResourceCost / 100 && skill2Used == false)
         {
             Skill2Button.onClick.Invoke(); 
             theGameManager.DecreaseProgressBar(skill2ResourceCost, 1);
@@ -267,7 +267,7 @@ public class SkillController : MonoBehaviour
     //Planets KeyBinding
     private void Skill3KeyboardInput()
     {
-        if (!PlayerDM.GetPlayerDead() && skill3Unlocked && Input.GetKeyDown(KeyCode.Alpha3) && theGameManager.m_currentResource >= 0.4f && skill3Used == false)
+        if (!PlayerDM.GetPlayerDead() && skill3Unlocked && Input.GetKeyDown(KeyCode.Alpha3) && theGameManager.m_currentResource >= skill3ResourceCost / 100 && skill3Used == false)
         {
             Skill3Button.onClick.Invoke();
             theGameManager.DecreaseProgressBar(skill3ResourceCost, 1);
@@ -277,7 +277,7 @@ public class SkillController : MonoBehaviour
     //Meteor Shower KeyBinding
     private void Skill4KeyboardInput()
     {
-        if (!PlayerDM.GetPlayerDead() && skill4Unlocked && Input.GetKeyDown(KeyCode.Alpha4) && theGameManager.m_currentResource >= 0.5f && skill4Used == false)
+        if (!PlayerDM.GetPlayerDead() && skill4Unlocked && Input.GetKeyDown(KeyCode.Alpha4) && theGameManager.m_currentResource >= skill4ResourceCost / 100 && skill4Used == false)
         {
             Skill4Button.onClick.Invoke();
             theGameManager.DecreaseProgressBar(skill4ResourceCost, 1);
@@ -287,7 +287,7 @@ public class SkillController : MonoBehaviour
     //Puppy KeyBinding
     private void Skill5KeyboardInput()
     {
-        if (!PlayerDM.GetPlayerDead() && skill5Unlocked && Input.GetKeyDown(KeyCode.Alpha5) && theGameManager.m_currentResource >= 0.6f && skill5Used == false)
+        if (!PlayerDM.GetPlayerDead() && skill5Unlocked && Input.GetKeyDown(KeyCode.Alpha5) && theGameManager.m_currentResource >= skill5ResourceCost / 100 && skill5Used == false)
         {
             Skill5Button.onClick.Invoke();
             theGameManager.DecreaseProgressBar(skill5ResourceCost, 1);
@@ -466,7 +466,7 @@ public class SkillController : MonoBehaviour
             skill1Ranks[Skill1CurrentRank + 1].SetActive(true); //Enable corresponding bubble pop (representing tech level)
             Skill1CurrentRank += 1; //Increment counter
             PlayerDM.Skillpoints -= 1; //Decrement player's skill points
-            Skill1CoolDown = Skill1CoolDown - 2; //Lower cooldown
+            Skill1CoolDown = Mathf.Max(Skill1CoolDown - 2, 1); //Lower cooldown
             skill1ResourceCost = skill1ResourceCost - 2.5f; //Lower resource cost
             
         }
@@ -483,7 +483,7 @@ public class SkillController : MonoBehaviour
             skill2Ranks[Skill2CurrentRank + 1].SetActive(true);
             Skill2CurrentRank += 1;
             PlayerDM.Skillpoints -= 1;
-            Skill2CoolDown = Skill2CoolDown - 2;
+            Skill2CoolDown = Mathf.Max(Skill2CoolDown - 2, 1);
             skill2ResourceCost = skill2ResourceCost - 2.5f;
             //Upgrade method
             PlayerDM.SetRamTime(PlayerDM.GetRamTime() + 0.15f); //Cosmic Rings: Ram skill duration increased slightly
@@ -499,7 +499,7 @@ public class SkillController : MonoBehaviour
             skill3Ranks[Skill3CurrentRank + 1].SetActive(true);
             Skill3CurrentRank += 1;
             PlayerDM.Skillpoints -= 1;
-            Skill3CoolDown = Skill3CoolDown - 2;
+            Skill3CoolDown = Mathf.Max(Skill3CoolDown - 2, 1);
             skill3ResourceCost = skill3ResourceCost - 2.5f;
             //upgrade method
             theForceField.m_time += 3; //Planets: Shield increased duration
@@ -514,7 +514,7 @@ public class SkillController : MonoBehaviour
             skill4Ranks[Skill4CurrentRank + 1].SetActive(true);
             Skill4CurrentRank += 1;
             PlayerDM.Skillpoints -= 1;
-            Skill4CoolDown = Skill4CoolDown - 2;
+            Skill4CoolDown = Mathf.Max(Skill4CoolDown - 2, 1);
             skill4ResourceCost = skill4ResourceCost - 2.5f;
 
         }
@@ -527,7 +527,7 @@ public class SkillController : MonoBehaviour
             skill5Ranks[Skill5CurrentRank + 1].SetActive(true);
             Skill5CurrentRank += 1;
             PlayerDM.Skillpoints -= 1;
-            Skill5CoolDown = Skill5CoolDown - 2;
+            Skill5CoolDown = Mathf.Max(Skill5CoolDown - 2, 1);
             skill5ResourceCost = skill5ResourceCost - 2.5f;
             //method
             thePartners.activeTime += 3;

@@ -118,6 +118,18 @@ public class SkillTests
         Assert.Equal(1, Volley(host));
     }
 
+    [Fact]
+    public void AButtonCannotBeClickedWhileShiftIsHeldOrWhileItCoolsDown()
+    {
+        var host = Play.Game();
+        Play.FillResource();
+        host.Frames(1, KeyCode.LeftShift);
+        Assert.False(Skills.Skill1Button.interactable);
+        host.Frames(1);
+        Assert.True(host.Click("Skill1Button"));
+        Assert.False(host.Click("Skill1Button"));
+    }
+
     static void RankUp(Host host, KeyCode key)
     {
         host.Frames(1, KeyCode.LeftShift);
@@ -144,6 +156,10 @@ public class SkillTests
         for (int i = 0; i < 4; i++) RankUp(host, KeyCode.Alpha1);
         Assert.Equal(4, Skills.Skill1CurrentRank);
         Assert.Equal("SkillPoints: 2", Play.Text("SkillPoints"));
+        Play.FillResource();
+        host.Frames(1, KeyCode.Alpha1);
+        host.Frames(62);
+        Assert.Equal(1f, Play.Fill("Skill1Button"));
 
         Play.CountSaved(host, 12);
         RankUp(host, KeyCode.Alpha4);

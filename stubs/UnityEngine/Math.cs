@@ -210,6 +210,7 @@ namespace UnityEngine
         public static float Atan2(float y, float x) => MathF.Atan2(y, x);
 
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static float Max(float a, float b) => MathF.Max(a, b);
     }
 
     public static class Random
