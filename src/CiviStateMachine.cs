@@ -174,6 +174,7 @@ public class CiviStateMachine : MonoBehaviour
         if (timer >= human.CalculateRandomTimeFromRange(human.RangeIdle))
         {
             timer = 0;
+            humanPosition = transform.position;
             SetState(HumanState.ROAM);
         }
     }
@@ -181,8 +182,8 @@ public class CiviStateMachine : MonoBehaviour
     void StateRoam()
     {
         timer += Time.deltaTime;
-        // Moves a cached position, so any other change to transform.position is overwritten here
-        // while roaming.
+        // Moves the position cached when the roam began, so any other change to transform.position
+        // is overwritten here while roaming.
         humanPosition.x += human.Speed * Time.deltaTime * (human.IsRightPosition ? 1 : -1);
         transform.position = humanPosition;
 

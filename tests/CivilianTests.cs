@@ -75,16 +75,19 @@ public class CivilianTests
     }
 
     [Fact]
-    public void ACivilianDroppedFromLowIsSavedAtOnce()
+    public void ACivilianDroppedFromLowIsSavedAtOnceAndRoamsFromWhereItLanded()
     {
         var host = Play.Game();
         var (enemy, civilian) = Abduction(host);
+        enemy.transform.position += new Vector3(40, 0, 0);
         ShootCarrier(host, enemy);
         host.Frames(35);
         Assert.Equal("Humans Saved: 1", Play.Text("HumanSavedCounter"));
         Assert.Equal("Score: 20", Play.Text("ScoreBoard"));
+        float x = civilian.transform.position.x;
         host.Frames(120);
         Assert.Equal("Humans Remaining: 10", Play.Text("HumansRemaining"));
+        Assert.InRange(civilian.transform.position.x, x - 15, x + 15);
     }
 
     [Fact]
