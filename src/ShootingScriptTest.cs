@@ -56,7 +56,8 @@ public class ShootingScriptTest : MonoBehaviour
         GameObject theProjectile = Instantiate(projectilePrefab, _position, Quaternion.identity);
         SimpleProjectile projectile = theProjectile.GetComponent<SimpleProjectile>();
         projectile.initialVelocity = _directions;
-        // Copies this shooter's scale, so a mirrored shooter also mirrors its projectile.
-        theProjectile.transform.localScale = transform.localScale;
+        // Flips the projectile's x scale when this shooter faces left, so a mirrored shooter also
+        // mirrors its projectile.
+        theProjectile.transform.localScale = new Vector3(theProjectile.transform.localScale.x * (this.transform.localScale.x < 0 ? -1 : 1), theProjectile.transform.localScale.y, theProjectile.transform.localScale.z);
     }
 }

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Projectile that flies at initialVelocity and is destroyed when it leaves the screen horizontally
-/// or hits an enemy.
+/// Projectile that flies at initialVelocity and is destroyed when it leaves the screen horizontally,
+/// hits an enemy or reaches projectileLifetime.
 /// </summary>
 public class SimpleProjectile : MonoBehaviour {
     protected Rigidbody2D body2D;
@@ -21,12 +21,13 @@ public class SimpleProjectile : MonoBehaviour {
 		// Overwrites the prefab tag; other scripts match projectiles by this tag.
 		this.gameObject.tag = nameTag;
         body2D = GetComponent<Rigidbody2D>();
+        Destroy(gameObject, projectileLifetime);
     }
 
     void LateUpdate()
     {
         // Only the x coordinate is tested, so projectiles leaving off the top or bottom are left
-        // to other checks.
+        // to the lifetime set in Awake.
         Vector2 worldPosition = Camera.main.WorldToScreenPoint(transform.position);
 
         if (worldPosition.x > Screen.width || worldPosition.x < 0)
