@@ -68,19 +68,19 @@ public class CreateOnScreen : MonoBehaviour {
 		if (theCamera != null) {
 			//Get points corresponding to screen' bottom left and top right corners
 			Vector2 botLeft = theCamera.ViewportToWorldPoint (new Vector2 (0, 0));
-			Vector2 botRight = theCamera.ViewportToWorldPoint (new Vector2 (1, 1));
+			Vector2 topRight = theCamera.ViewportToWorldPoint (new Vector2 (1, 1));
 
 			//Instantiate a new prefab object 
 			GameObject newGO = Instantiate (_newPrefab);
 
 			//Create points with margin offset from the edges of camera
-			Vector2 topLeftMargin = new Vector2(botLeft.x + margins[3], botLeft.y + margins[2]);
+			Vector2 botLeftMargin = new Vector2(botLeft.x + margins[3], botLeft.y + margins[2]);
 			// With a view from (0,0) to (400,300), x is drawn from 100 to 300 and y from 40 to
 			// 250.
-			Vector2 botRightMargin = new Vector2 (botRight.x + margins[1], botRight.y + margins[0]);
+			Vector2 topRightMargin = new Vector2 (topRight.x + margins[1], topRight.y + margins[0]);
 
 			//Get random x-y values for the prefab
-			newGO.transform.position = new Vector2 (UnityEngine.Random.Range (topLeftMargin.x, botRightMargin.x), UnityEngine.Random.Range (topLeftMargin.y, botRightMargin.y));
+			newGO.transform.position = new Vector2 (UnityEngine.Random.Range (botLeftMargin.x, topRightMargin.x), UnityEngine.Random.Range (botLeftMargin.y, topRightMargin.y));
 		}
 	}
 }
