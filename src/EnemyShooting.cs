@@ -24,11 +24,8 @@ public class EnemyShooting : MonoBehaviour
 
     public Vector2 CalculateFirePosition()
     {
-        Vector2 fireDirectionPosition = new Vector2(0, 0);
-
         // Shots start from this object's position and ignore any weapon child.
-        fireDirectionPosition = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
-        return fireDirectionPosition;
+        return new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
     }
 
     public void CreateProjectile(Vector2 pos, string target)

@@ -85,8 +85,7 @@ public class EnemySpawner : MonoBehaviour
     {
         Vector2 min = miniMapCamera.ViewportToWorldPoint(new Vector2(0, 0));
         Vector2 max = miniMapCamera.ViewportToWorldPoint(new Vector2(1, 1));
-        GameObject enemy;
-        enemy = Instantiate(Enemy);
+        GameObject enemy = Instantiate(Enemy);
         // Spawns at a random x on the top edge of the minimap view.
         enemy.transform.position = new Vector2(Random.Range(min.x, max.x), max.y);
     }

@@ -194,10 +194,10 @@ public class MegaBlast : MonoBehaviour {
 	private void ModifyVisibility()
 	{
 		if (!maxSize) {
-			this.spriteRenderer.enabled = isActive ? true : false;
-			this.gameObject.GetComponent<PolygonCollider2D> ().enabled = isActive ? true : false;
+			this.spriteRenderer.enabled = isActive;
+			this.gameObject.GetComponent<PolygonCollider2D> ().enabled = isActive;
 			if (thePlayer != null) {
-				thePlayer.IsImmortal = isActive ? true : false;
+				thePlayer.IsImmortal = isActive;
 			}
 		}
 	}

@@ -295,7 +295,7 @@ public class PlayerStateMachine : MonoBehaviour {
 		hozAccel = new Vector2(thePlayer.GetPlayerMoveSpeed() * hozDirection, 0);
         // Input adds moveSpeed times the axis to velocity every frame, and the clamp below caps it
         // at moveSpeed.
-        if(hozDirection != 0) { thePlayer.Body2D.velocity += hozAccel; };
+        if(hozDirection != 0) { thePlayer.Body2D.velocity += hozAccel; }
 
         hozMagnitude = Mathf.Abs(thePlayer.Body2D.velocity.x) ;
 		
